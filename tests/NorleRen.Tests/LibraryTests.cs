@@ -17,11 +17,6 @@ namespace NorleRen.Tests
     /// </summary>
     public class LibraryTests
     {
-        private static string NewFolder()
-        {
-            return Path.Combine(Path.GetTempPath(), "norleren-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
-        }
-
         private static int FreePort()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
@@ -93,7 +88,7 @@ namespace NorleRen.Tests
         [Fact]
         public void ThumbnailIsWrittenIntoANewFolder()
         {
-            string folder = NewFolder();
+            string folder = RequestTests.NewFolder();
             string original = NewImage(folder, 200, 100);
             new FImage().CreateThumbnailImage(original, 50, 30, folder + "thumb/", "t.png", false);
             Assert.Equal(new Size(50, 30), SizeOf(folder + "thumb/t.png"));
@@ -106,7 +101,7 @@ namespace NorleRen.Tests
         [Fact]
         public void ThumbnailSizeRules()
         {
-            string folder = NewFolder();
+            string folder = RequestTests.NewFolder();
             string wide = NewImage(folder, 200, 100);
             FImage image = new FImage();
             image.CreateThumbnailImage(wide, 50, 0, folder, "w0.png", false);
@@ -124,7 +119,7 @@ namespace NorleRen.Tests
         [Fact]
         public void ZoomImageCutsARegionIntoAJpeg()
         {
-            string folder = NewFolder();
+            string folder = RequestTests.NewFolder();
             string original = NewImage(folder, 100, 100);
             FImage image = new FImage();
             image.CreateZoomImage(original, 60, 60, 30, 20, folder + "zoom/", "cut.png", false);
@@ -146,7 +141,7 @@ namespace NorleRen.Tests
         [Fact]
         public void FilesAndFoldersAreWrittenReadListedAndDeleted()
         {
-            string folder = NewFolder();
+            string folder = RequestTests.NewFolder();
             FFile file = new FFile();
             Assert.False(file.CheckFolderPath(folder));
             file.FileWrite("a.txt", folder, "中文内容", true);

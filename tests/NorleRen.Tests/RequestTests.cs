@@ -19,7 +19,7 @@ namespace NorleRen.Tests
         /// <summary>
         /// 以指定参数建立当前请求（主机为www.example.com:8080）
         /// </summary>
-        public static HttpContext Open(string query)
+        private static HttpContext Open(string query)
         {
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
             HttpContext.Current = new HttpContext(new TestRequest(query, null, null));
@@ -156,6 +156,9 @@ namespace NorleRen.Tests
                 return base.GetKnownRequestHeader(index);
             }
 
+            /// <summary>
+            /// Mono的HttpCookie读取web配置时要映射应用目录
+            /// </summary>
             public override string MapPath(string virtualPath)
             {
                 return Path.GetTempPath();
@@ -177,7 +180,10 @@ namespace NorleRen.Tests
             return new HttpContext(new TestRequest("", fileName, content)).Request.Files[0];
         }
 
-        private static string NewFolder()
+        /// <summary>
+        /// 临时目录中一个尚不存在的文件夹路径（以分隔符结尾）
+        /// </summary>
+        public static string NewFolder()
         {
             return Path.Combine(Path.GetTempPath(), "norleren-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
         }
