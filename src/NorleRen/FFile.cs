@@ -92,6 +92,7 @@ namespace NorleRen
             }
             catch
             {
+                throw;
             }
         }
         //删除文件夹

@@ -148,6 +148,7 @@ namespace NorleRen.Tests
             Assert.Equal("中文内容" + Environment.NewLine, file.FileRead(folder + "a.txt"));
             Assert.Equal("中文内容" + Environment.NewLine, file.FileRead(folder, "a.txt"));
             Assert.Equal("", file.FileRead(folder + "none.txt"));
+            Assert.ThrowsAny<IOException>(() => file.FileWrite("a.txt", folder + "none/", "内容", false));
             file.CreateFile(folder + "b.JPG");
             Assert.True(file.CheckFilePath(folder + "b.JPG"));
             file.CreateFolder(folder + "sub");
