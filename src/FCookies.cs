@@ -18,8 +18,7 @@ namespace NorleRen
             if (cookie != null)
             {
                 cookie.Value = "";
-                DateTime dt = DateTime.Now.AddDays(-1);
-                cookie.Expires = dt;
+                cookie.Expires = DateTime.Now.AddDays(-1);
                 HttpContext.Current.Response.Cookies.Add(cookie);
             }
         }
@@ -72,8 +71,7 @@ namespace NorleRen
             Cookie.Value = HttpContext.Current.Server.UrlEncode(CookieValue);
             if (CookieValidTime > 0)
             {
-                DateTime Expires = Convert.ToDateTime(DateTime.Now + TimeSpan.FromDays(CookieValidTime));
-                Cookie.Expires = Expires;
+                Cookie.Expires = DateTime.Now + TimeSpan.FromDays(CookieValidTime);
             }
             HttpContext.Current.Response.Cookies.Add(Cookie);
         }
