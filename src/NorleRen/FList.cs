@@ -172,7 +172,7 @@ namespace NorleRen
             int pageNo = 1;
             try
             {
-                pageNo = int.Parse(HttpContext.Current.Request.QueryString["Po"].ToString());
+                pageNo = int.Parse(HttpContext.Current.Request.QueryString["Po"]);
             }
             catch { }
             if (pageNo < 1)
@@ -190,7 +190,7 @@ namespace NorleRen
             int pageNum = 15;
             try
             {
-                pageNum = int.Parse(HttpContext.Current.Request.QueryString["Pum"].ToString());
+                pageNum = int.Parse(HttpContext.Current.Request.QueryString["Pum"]);
             }
             catch { }
             if (pageNum < 1)

@@ -22,7 +22,6 @@ namespace NorleRen
             string retStr = "";
             if (idsStr != null)
             {
-                idsStr = idsStr.ToString();
                 string[] idsArray;
                 idsArray = idsStr.Split(',');
                 for (int i = 0; i < idsArray.Length; ++i)
@@ -96,7 +95,7 @@ namespace NorleRen
             {
                 try
                 {
-                    getId = int.Parse(HttpContext.Current.Request.QueryString["id"].ToString());
+                    getId = int.Parse(HttpContext.Current.Request.QueryString["id"]);
                 }
                 catch { }
             }
@@ -113,7 +112,7 @@ namespace NorleRen
             {
                 try
                 {
-                    getId = int.Parse(HttpContext.Current.Request.QueryString[idName].ToString());
+                    getId = int.Parse(HttpContext.Current.Request.QueryString[idName]);
                 }
                 catch { }
             }
@@ -131,7 +130,7 @@ namespace NorleRen
             {
                 try
                 {
-                    getId = int.Parse(HttpContext.Current.Request.QueryString[idName].ToString());
+                    getId = int.Parse(HttpContext.Current.Request.QueryString[idName]);
                 }
                 catch { }
             }
@@ -163,7 +162,7 @@ namespace NorleRen
             string getParam = "";
             if (HttpContext.Current.Request.QueryString[paramName] != null)
             {
-                getParam = HttpContext.Current.Server.UrlDecode(HttpContext.Current.Request.QueryString[paramName].ToString());
+                getParam = HttpContext.Current.Server.UrlDecode(HttpContext.Current.Request.QueryString[paramName]);
             }
             return getParam;
         }

@@ -22,7 +22,7 @@ namespace NorleRen
         public string Upload(System.Web.HttpPostedFile PostedFile, int upperlimit, string FileTypeAccept, string FileName, string UploadPath, bool AllowCreateFolder)
         {
             errInt = 0;
-            string FileExtension = System.IO.Path.GetExtension(PostedFile.FileName).ToString().Trim();
+            string FileExtension = System.IO.Path.GetExtension(PostedFile.FileName).Trim();
             FileTypeAccept = "," + FileTypeAccept + ",";
             errInt = FileLengthJudge(PostedFile, upperlimit);
             if (errInt == 0)
@@ -106,7 +106,7 @@ namespace NorleRen
         /// <returns>判断文件格式出现不合法输入，将返回2，文件名操作正常则返回0</returns>
         private int FileTypeJudge(string FileExtension, string FileTypeAccept)
         {
-            FileExtension = FileExtension.ToLower().Replace(".", ",").ToString() + ",";
+            FileExtension = FileExtension.ToLower().Replace(".", ",") + ",";
             FileTypeAccept = FileTypeAccept.ToLower();
             if (FileExtension == "," || FileTypeAccept.IndexOf(FileExtension) < 0)
             {
