@@ -124,7 +124,6 @@ namespace NorleRen
         {
             List<System.IO.FileInfo> fList = new List<System.IO.FileInfo>();
             System.IO.DirectoryInfo directoryInfo = new System.IO.DirectoryInfo(FolderPath);
-            System.IO.FileInfo fileInfo;
             if (directoryInfo.Exists)
             {
                 if (FileFormats != "")
@@ -133,7 +132,7 @@ namespace NorleRen
                     System.IO.FileInfo[] fileInfos = directoryInfo.GetFiles();
                     for (int i = 0; i < fileInfos.Length; i++)
                     {
-                        fileInfo = fileInfos[i];
+                        System.IO.FileInfo fileInfo = fileInfos[i];
                         if (FileFormats.IndexOf("," + fileInfo.Extension.ToLower() + ",") >= 0)
                         {
                             fList.Add(fileInfo);
@@ -146,8 +145,7 @@ namespace NorleRen
                     System.IO.FileInfo[] fileInfos = directoryInfo.GetFiles();
                     for (int i = 0; i < fileInfos.Length; i++)
                     {
-                        fileInfo = fileInfos[i];
-                        fList.Add(fileInfo);
+                        fList.Add(fileInfos[i]);
                     }
                 }
             }

@@ -26,13 +26,10 @@ namespace NorleRen
             HeadStr.Append("@import \"/style/css/LayOut.css\";\r\n");
             HeadStr.Append("@import \"/style/css/Share.css\";\r\n");
 
-            string cssName;
-            string[] css;
-            css = CSS.Split(';');
+            string[] css = CSS.Split(';');
             for (int i = 0; i < css.Length; i++)
             {
-                cssName = css[i];
-                HeadStr.Append("@import \"/style/css/" + cssName + "\";\r\n");
+                HeadStr.Append("@import \"/style/css/" + css[i] + "\";\r\n");
             }
             HeadStr.Append("</style>\r\n");
             HeadStr.Append("<script language=\"javascript\" type=\"text/javascript\" src=\"/style/js/jquery-1.4.min.js\"></script>\r\n");

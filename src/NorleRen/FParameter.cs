@@ -22,8 +22,7 @@ namespace NorleRen
             string retStr = "";
             if (idsStr != null)
             {
-                string[] idsArray;
-                idsArray = idsStr.Split(',');
+                string[] idsArray = idsStr.Split(',');
                 for (int i = 0; i < idsArray.Length; ++i)
                 {
                     if (FR.IsValidInt(idsArray[i]) && int.Parse(idsArray[i]) > 0)
