@@ -82,18 +82,11 @@ namespace NorleRen
             {
                 System.IO.Directory.CreateDirectory(FilePath);
             }
-            try
-            {
-                System.IO.StreamWriter write = System.IO.File.CreateText(FilePath + FileName);
-                write.WriteLine(FileContent);
-                write.Flush();
-                write.Close();
-                write.Dispose();
-            }
-            catch
-            {
-                throw;
-            }
+            System.IO.StreamWriter write = System.IO.File.CreateText(FilePath + FileName);
+            write.WriteLine(FileContent);
+            write.Flush();
+            write.Close();
+            write.Dispose();
         }
         //删除文件夹
         public void FolderDelete(string FolderPath)
