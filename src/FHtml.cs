@@ -23,18 +23,18 @@ namespace NorleRen
                 System.Net.WebRequest myHtmlWebRequest = System.Net.WebRequest.Create(Url);
                 myHtmlWebRequest.UseDefaultCredentials = false;
                 System.IO.Stream myStream = myHtmlWebRequest.GetResponse().GetResponseStream();
-                StreamReader m_StreamReader = null;
+                StreamReader htmlReader = null;
                 if (Charset == "")
                 {
-                    m_StreamReader = new StreamReader(myStream, Encoding.Default);
+                    htmlReader = new StreamReader(myStream, Encoding.Default);
                 }
                 else
                 {
-                    m_StreamReader = new StreamReader(myStream, Encoding.GetEncoding(Charset.ToUpper()));
+                    htmlReader = new StreamReader(myStream, Encoding.GetEncoding(Charset.ToUpper()));
                 }
-                CurrentHtml = m_StreamReader.ReadToEnd();
-                m_StreamReader.Close();
-                m_StreamReader.Dispose();
+                CurrentHtml = htmlReader.ReadToEnd();
+                htmlReader.Close();
+                htmlReader.Dispose();
             }
             catch { }
             return CurrentHtml;
