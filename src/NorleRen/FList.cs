@@ -224,7 +224,8 @@ namespace NorleRen
             //当前页码
             int CurrentPage = 1;
             //总页数
-            int PageCount = 0; if (PageNum < 1)
+            int PageCount = 0;
+            if (PageNum < 1)
             {
                 PageNum = 20;
             }
